@@ -1,0 +1,23 @@
+/*
+ *	Program.cs
+ *	アプリケーションのエントリポイント
+ */
+using System;
+using System.Windows.Forms;
+
+namespace ThrowScreenShot_Server
+{
+	static class Program
+	{
+		/// <summary>
+		/// アプリケーションのメイン エントリ ポイントです。
+		/// </summary>
+		[STAThread]
+		static void Main()
+		{
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+			Application.Run(new Form_ServerMain());
+		}
+	}
+}
