@@ -79,14 +79,14 @@ namespace ThrowScreenShot_Server
 			this.textBox_Help.ReadOnly = true;
 			this.textBox_Help.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
 			this.textBox_Help.Size = new System.Drawing.Size(560, 360);
-			this.textBox_Help.TabIndex = 0;
+			this.textBox_Help.TabIndex = 1;
 			// 
 			// button_Close
 			// 
 			this.button_Close.Location = new System.Drawing.Point(497, 380);
 			this.button_Close.Name = "button_Close";
 			this.button_Close.Size = new System.Drawing.Size(75, 23);
-			this.button_Close.TabIndex = 1;
+			this.button_Close.TabIndex = 0;
 			this.button_Close.Text = "閉じる";
 			this.button_Close.UseVisualStyleBackColor = true;
 			this.button_Close.Click += new System.EventHandler(this.button_Close_Click);
