@@ -13,7 +13,6 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using ThrowScreenShot_Client_Stub;
-using ThrowScreenShot_Server;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
