@@ -644,6 +644,7 @@ namespace ThrowScreenShot_Server
 			{
 				SaveParentDirPath = FBD.SelectedPath;
 			}
+			FBD.Dispose();
 		}
 
 		/// <summary>
