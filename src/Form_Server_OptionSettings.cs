@@ -195,6 +195,7 @@ namespace ThrowScreenShot_Server
 			{
 				textBox_SaveParentDirPath.Text = FBD.SelectedPath;
 			}
+			FBD.Dispose();
 		}
 
 		/// <summary>

@@ -44,25 +44,29 @@ namespace ThrowScreenShot_Server
 		/// </summary>
 		public int SettingFile_Open()
 		{
-			OpenFileDialog OFD = new OpenFileDialog();
-			OFD.Filter = FileFilter;
-			OFD.InitialDirectory = Application.StartupPath;
-			if (OFD.ShowDialog(form) != DialogResult.OK)
-				return 0;
-			return optionsRead(OFD.FileName);
+			using (OpenFileDialog OFD = new OpenFileDialog())
+			{
+				OFD.Filter = FileFilter;
+				OFD.InitialDirectory = Application.StartupPath;
+				if (OFD.ShowDialog(form) != DialogResult.OK)
+					return 0;
+				return optionsRead(OFD.FileName);
+			}
 		}
 		/// <summary>
 		/// ダイアログで選んだ場所に設定を保存 (保存しなければ 0 以下)
 		/// </summary>
 		public int optionsSave()
 		{
-			SaveFileDialog SFD = new SaveFileDialog();
-			SFD.Filter = FileFilter;
-			SFD.InitialDirectory = Application.StartupPath;
-			SFD.FileName = @"ThrowScreenShot_Server.ini";
-			if (SFD.ShowDialog(form) != DialogResult.OK)
-				return 0;
-			return optionsWrite(SFD.FileName);
+			using (SaveFileDialog SFD = new SaveFileDialog())
+			{
+				SFD.Filter = FileFilter;
+				SFD.InitialDirectory = Application.StartupPath;
+				SFD.FileName = @"ThrowScreenShot_Server.ini";
+				if (SFD.ShowDialog(form) != DialogResult.OK)
+					return 0;
+				return optionsWrite(SFD.FileName);
+			}
 		}
 		/// <summary>
 		/// 既定の設定ファイルに保存 (終了時など)
